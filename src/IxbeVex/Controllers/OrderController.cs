@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+using PetaPoco;
+using IxbeVex.Models.BLL;
+using IxbeVex.Models.Entity;
+using IxbeVex.Models.DAL;
+using CommonUtils;
+
+namespace IxbeVex.Controllers
+{
+    public class OrderController : Controller
+    {
+        PetaPoco.Page<Order> page = new PetaPoco.Page<Order>();
+
+        OrderBLL orderBLL = new OrderBLL();
+
+        CartitemBLL cartitemBLL = new CartitemBLL();
+        public ActionResult myOrder()
+        {
+            return View();
+        }
+
+        public JsonResult findByUser(string loginname,int pageItem, int limit)
+        {
+            resultOrder resultOrder = new resultOrder();
+            page.CurrentPage = pageItem;
+            page.ItemsPerPage = limit;
+            string uid = "";
+            if (loginname != null)
+            {
+                User user = UserBLL.findUidByLoginname(loginname);
+                if (user != null)
+                {
+                    uid = user.uid;
+                }
+            }
+            
+           if(uid != "")
+            {
+                resultOrder = orderBLL.findByUser(uid, page);
+            }
+            return Json(resultOrder);
+        }
+
+        public JsonResult loadOrderitemList(string oid)
+        {
+            List<Orderitem> orderitems = orderBLL.loadOrderitemList(oid);
+            if(orderitems != null)
+            {
+                return Json(new { code = "200",data=orderitems, msg = "查询成功" });
+            }
+            return Json(new { code = "001", msg = "查询失败，系统繁忙！" });
+        }
+        
+        public JsonResult Ordersucc(string loginname,string total,string cartItemIds,string name, 
+            string phone,string address)
+        {
+            MethodUtils util = new MethodUtils();
+            Order order = new Order();
+            Orderitem orderitem = new Orderitem();
+            int res = 0, res2 = 0;
+            if(loginname != null && loginname != ""&& total != null && cartItemIds != null && name!=null && phone != null && address != null)
+            {
+                string uid= "";
+
+                User user = UserBLL.findUidByLoginname(loginname);
+                if(user != null)
+                {
+                    uid = user.uid;
+                }
+                //构建订单相关信息
+                order.oid = util.CreateRandomCode(32).ToUpper();
+                order.ordertime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                order.total = decimal.Parse(total);
+                order.status = "1";
+                order.address = address;
+                order.uid = uid;
+                order.phone = phone;
+                order.name = name;
+                //添加订单
+                res = orderBLL.addOrder(order);
+                //获取选中的购物车条目
+                if(cartItemIds != null)
+                {
+                    List<cartItemBook> items = cartitemBLL.loadBooks(cartItemIds);
+
+                    foreach (var cb in items)
+                    {
+                        //构建订单条目相关信息
+                        orderitem.orderItemId = cb.cartItemId + util.CreateRandomCode(26).ToUpper();
+                        orderitem.quantity = cb.quantity;
+                        orderitem.subtotal = cb.subtotal;
+                        orderitem.bid = cb.bid;
+                        orderitem.bname = cb.bname;
+                        orderitem.currPrice = cb.currPrice;
+                        orderitem.image_b = cb.image_b;
+                        orderitem.oid = order.oid;
+                        //添加订单条目
+                        res2 = orderBLL.addOrderitem(orderitem);
+                        if(res2 != 0)
+                        {
+                            //订单条目添加之后，需要删除购物车条目
+                            int rt = cartitemBLL.deleteCartItem(cb.cartItemId);
+                        }
+                    }
+
+                }
+                
+            }
+            return Json(new { code = "200", data=order, msg = "操作成功" });
+        }
+        //下单成功页面
+        public ActionResult OrdersuccMsg(Order order)
+        {
+            ViewBag.OrderInfo = order;
+            return View();
+        }
+        //订单条目详情
+        public ActionResult paymentPre(string oid)
+        {
+            List<Orderitem> itemInfo = orderBLL.loadOrderitemList(oid);
+            Order orderInfo = orderBLL.loadOrder(oid);
+            ViewBag.OrderitemInfo = itemInfo;
+            ViewBag.OrderInfo = orderInfo;
+            return View();
+        }
+        public JsonResult updateStatus(string oid,int status)
+        {
+            if (oid != null&&oid!=""&&status!= 0)
+            {
+                int rt = orderBLL.updateStatus(oid, status);
+                if(rt!=0)
+                {
+                    return Json(new { code = "200", msg = "操作成功！" });
+                }
+            }
+            return Json(new { code = "001", msg = "操作失败，系统繁忙！" });
+        }
+    }
+}
