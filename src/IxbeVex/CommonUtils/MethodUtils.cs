@@ -63,8 +63,8 @@ namespace CommonUtils
                 using (MailMessage message = new MailMessage())
                 {
                     message.To.Add(email);
-                    message.Subject = "IxbeVex 激活码";
-                    message.Body = "您的激活码是：" + code;
+                    message.Subject = "IxbeVex 激活码（见正文）";
+                    message.Body = code;
                     client.Send(message);
                 }
                 return true;

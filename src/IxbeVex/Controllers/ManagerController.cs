@@ -33,6 +33,12 @@ namespace IxbeVex.Controllers
             return Json(uresult);
         }
 
+        //删除会员
+        public JsonResult deleteUserInfo(string uid)
+        {
+            return Json(managerBLL.deleteUserInfo(uid));
+        }
+
         public ActionResult CategoryManage()
         {
             return View();

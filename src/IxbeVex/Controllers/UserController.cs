@@ -106,7 +106,7 @@ namespace IxbeVex.Controllers
             if (userBLL.insertUser(user))
             {
                 ViewBag.Msg = "恭喜，注册成功，请马上登陆！";
-                return PartialView("~\\Views\\Msg.cshtml", ViewBag.Text);
+                return PartialView("~/Views/Msg.cshtml", ViewBag.Text);
             }
             else
             {
@@ -394,7 +394,7 @@ namespace IxbeVex.Controllers
             if (userBLL.updateUserPwd(formUser.email, formUser.loginpass))
             {
                 ViewBag.Msg = "修改密码成功，请重新登录";
-                return PartialView("~\\Views\\Msg.cshtml", ViewBag.Text);
+                return PartialView("~/Views/Msg.cshtml", ViewBag.Text);
             }
             else
             {

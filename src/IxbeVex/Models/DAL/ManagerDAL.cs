@@ -161,7 +161,7 @@ namespace IxbeVex.Models.DAL
         public CategoryResult queryCategoryFirst(Page<Category> page) 
         {
             CategoryResult result = new CategoryResult();
-            string sql = "select * from t_category where pid is null order by 'orderBy'";
+            string sql = "select * from t_category where pid is null order by orderBy";
             try
             {
                 using (PetaPoco.Database db = new PetaPoco.Database(Config))
@@ -183,7 +183,7 @@ namespace IxbeVex.Models.DAL
         public resultBook queryAllBooks(Page<Book> page)
         {
             resultBook result = new resultBook();
-            string sql = "select * from t_book order by 'orderBy'";
+            string sql = "select * from t_book order by orderBy";
             try
             {
                 using (PetaPoco.Database db = new PetaPoco.Database(Config))
