@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Configuration;
+using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -25,6 +27,7 @@ namespace IxbeVex.Tests
     public class FakeRequest : HttpRequestBase
     {
         public readonly NameValueCollection Values = new NameValueCollection();
+        public override NameValueCollection Form { get { return Values; } }
         public override string this[string key] { get { return Values[key]; } }
     }
 
@@ -48,6 +51,16 @@ namespace IxbeVex.Tests
     {
         protected readonly FakeContext context = new FakeContext();
 
+        // Mono 的 System.Web 首次读取配置时（如 new HttpCookie），把 ConfigurationManager 换成只读机器级配置的 Web 配置系统；
+        // 站点里正是要这样，测试里让它先换过，再换回测试自己的 App.config
+        static DbTest()
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            object own = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", flags).GetValue(null);
+            new HttpCookie("init");
+            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", flags).Invoke(null, new[] { own });
+        }
+
         // 每个测试从空表开始（管理员行保留）
         protected DbTest()
         {
@@ -62,7 +75,17 @@ namespace IxbeVex.Tests
             }
         }
 
-        protected static T Scalar<T>(string sql, params object[] args)
+        protected static void AddUser(string uid, string loginname, string loginpass, string status)
+        {
+            Sql("insert into t_user(uid,loginname,loginpass,email,status) values(@0,@1,@2,@3,@4)", uid, loginname, loginpass, loginname + "@example.com", status);
+        }
+
+        protected static void AddBook(string bid, string bname, string author, string press, string cid, decimal currPrice, int orderBy)
+        {
+            Sql("insert into t_book(bid,bname,author,press,cid,price,currPrice,orderBy) values(@0,@1,@2,@3,@4,@5,@5,@6)", bid, bname, author, press, cid, currPrice, orderBy);
+        }
+
+        protected static T Row<T>(string sql, params object[] args)
         {
             using (PetaPoco.Database db = new PetaPoco.Database("ConnectionString"))
             {
