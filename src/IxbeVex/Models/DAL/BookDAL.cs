@@ -45,44 +45,38 @@ namespace IxbeVex.Models.DAL
 
         public resultBook findByCategory(string cid, Page<Book> page)
         {
-            List<Expressions> expList = new List<Expressions>();
-            expList.Add(new Expressions("cid", "=", cid));
-            return findByCriteria(expList, page);
+            return findByCriteria(new List<Expressions> { new Expressions("cid", "=", cid) }, page);
         }
 
 
         //书名、作者、出版社都按部分匹配
+        private static Expressions Like(string name, string value)
+        {
+            return new Expressions(name, "like", "%" + value + "%");
+        }
+
+
         public resultBook findByBname(string bname, Page<Book> page)
         {
-            List<Expressions> expList = new List<Expressions>();
-            expList.Add(new Expressions("bname", "like", "%" + bname + "%"));
-            return findByCriteria(expList, page);
+            return findByCriteria(new List<Expressions> { Like("bname", bname) }, page);
         }
 
 
         public resultBook findByAuthor(string author, Page<Book> page)
         {
-            List<Expressions> expList = new List<Expressions>();
-            expList.Add(new Expressions("author", "like", "%" + author + "%"));
-            return findByCriteria(expList, page);
+            return findByCriteria(new List<Expressions> { Like("author", author) }, page);
         }
 
 
         public resultBook findByPress(string press, Page<Book> page)
         {
-            List<Expressions> expList = new List<Expressions>();
-            expList.Add(new Expressions("press", "like", "%" + press + "%"));
-            return findByCriteria(expList, page);
+            return findByCriteria(new List<Expressions> { Like("press", press) }, page);
         }
 
 
         public resultBook findByCombination(Book book, Page<Book> page)
         {
-            List<Expressions> expList = new List<Expressions>();
-            expList.Add(new Expressions("bname", "like", "%" + book.bname + "%"));
-            expList.Add(new Expressions("author", "like", "%" + book.author + "%"));
-            expList.Add(new Expressions("press", "like", "%" + book.press + "%"));
-            return findByCriteria(expList, page);
+            return findByCriteria(new List<Expressions> { Like("bname", book.bname), Like("author", book.author), Like("press", book.press) }, page);
         }
 
 
