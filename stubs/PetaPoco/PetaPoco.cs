@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Common;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -73,8 +72,7 @@ namespace PetaPoco
                     {
                         var prop = typeof(T).GetProperty(reader.GetName(i));
                         if (prop == null || reader.IsDBNull(i)) continue;
-                        Type type = Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType;
-                        prop.SetValue(item, Convert.ChangeType(reader.GetValue(i), type));
+                        prop.SetValue(item, Convert.ChangeType(reader.GetValue(i), prop.PropertyType));
                     }
                     list.Add(item);
                 }
