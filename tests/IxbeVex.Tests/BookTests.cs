@@ -59,7 +59,7 @@ namespace IxbeVex.Tests
             JObject found = Json(Controller<BookController>().getBookDetail("B4"));
             Assert.Equal("200", found["code"]);
             Assert.Equal(45m, (decimal)found["data"]["currPrice"]);
-            Assert.Equal("001", Json(Controller<BookController>().getBookDetail("nope"))["code"]);
+            Assert.Equal("001", (string)Json(Controller<BookController>().getBookDetail("nope"))["code"]);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using IxbeVex.Controllers;
@@ -14,18 +15,36 @@ namespace IxbeVex.Tests
             return Json(result)["data"]["Items"].ToArray();
         }
 
+        // 像站点一样经过过滤器调用动作，取回结果而不输出
+        private class Invoker : ControllerActionInvoker
+        {
+            public IDictionary<string, object> Parameters;
+            public ActionResult Result;
+            protected override IDictionary<string, object> GetParameterValues(ControllerContext controllerContext, ActionDescriptor actionDescriptor) { return Parameters; }
+            protected override void InvokeActionResult(ControllerContext controllerContext, ActionResult actionResult) { Result = actionResult; }
+        }
+
+        private ActionResult Invoke(string action, string parameter, object value)
+        {
+            ManagerController controller = Controller<ManagerController>();
+            controller.ValidateRequest = false;
+            Invoker invoker = new Invoker { Parameters = new Dictionary<string, object> { { parameter, value } } };
+            invoker.InvokeAction(controller.ControllerContext, action);
+            return invoker.Result;
+        }
+
         [Fact]
         public void AdministratorLogsInWithTheSchemaAccountOnly()
         {
             var wrong = (ViewResult)Controller<AdminController>().loginForm("admin", "wrong");
             Assert.Equal("用户名或密码错误！", ((Error)wrong.ViewBag.Error).loginError);
-            Assert.Equal("100", Json(Controller<AdminController>().islogin())["flag"]);
+            Assert.Equal("100", (string)Json(Controller<AdminController>().islogin())["flag"]);
 
             var right = (RedirectToRouteResult)Controller<AdminController>().loginForm("admin", "admin123");
             Assert.Equal("Manager", right.RouteValues["controller"]);
-            Assert.Equal("admin", Json(Controller<AdminController>().islogin())["admin"]);
+            Assert.Equal("admin", (string)Json(Controller<AdminController>().islogin())["admin"]);
             Controller<AdminController>().quit();
-            Assert.Equal("100", Json(Controller<AdminController>().islogin())["flag"]);
+            Assert.Equal("100", (string)Json(Controller<AdminController>().islogin())["flag"]);
         }
 
         [Fact]
@@ -34,13 +53,16 @@ namespace IxbeVex.Tests
             AddUser("U1", "tom", "tom123", "1");
             AddUser("U2", "lily", "lily123", "0");
             ManagerController controller = Controller<ManagerController>();
+            //管理员未登录：转到登录页，会员未删除
+            Assert.Equal("Login", ((RedirectToRouteResult)Invoke("deleteUserInfo", "uid", "U2")).RouteValues["action"]);
 
             var statuses = Items(controller.ajaxGetUserList(1, 10)).ToDictionary(u => (string)u["loginname"], u => (string)u["status"]);
             Assert.Equal("已激活", statuses["tom"]);
             Assert.Equal("未激活", statuses["lily"]);
 
-            Assert.Equal("200", Json(controller.deleteUserInfo("U2"))["code"]);
-            Assert.Equal("001", Json(controller.deleteUserInfo("U2"))["code"]);
+            context.Session["adminname"] = "admin";
+            Assert.Equal("200", (string)Json(Invoke("deleteUserInfo", "uid", "U2"))["code"]);
+            Assert.Equal("001", (string)Json(controller.deleteUserInfo("U2"))["code"]);
             Assert.Single(Items(controller.ajaxGetUserList(1, 10)));
         }
 

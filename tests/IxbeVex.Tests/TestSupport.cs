@@ -12,7 +12,7 @@ using Xunit;
 
 namespace IxbeVex.Tests
 {
-    // 测试用的 HttpContext：Session、Request 表单值、Response Cookie
+    // 测试用的 HttpContext：Session、Request 表单值、Response Cookie、User
     public class FakeSession : HttpSessionStateBase
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
@@ -45,6 +45,7 @@ namespace IxbeVex.Tests
         public override HttpSessionStateBase Session { get { return session; } }
         public override HttpRequestBase Request { get { return request; } }
         public override HttpResponseBase Response { get { return response; } }
+        public override System.Security.Principal.IPrincipal User { get; set; }
     }
 
     public abstract class DbTest

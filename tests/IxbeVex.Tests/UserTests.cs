@@ -59,6 +59,7 @@ namespace IxbeVex.Tests
             Assert.Equal("激活码错误！", error.emailCodeError);
             Assert.Equal("验证码错误！", error.verifyError);
             Assert.Null(error.loginpassError);
+            Assert.Equal("用户名不能为空！", ((Error)((ViewResult)Post("loginname", "").registForm()).ViewBag.Error).loginnameError);
         }
 
         [Theory]
@@ -74,9 +75,9 @@ namespace IxbeVex.Tests
             {
                 Assert.Equal("/Home/Index", ((RedirectResult)result).Url);
                 Assert.Equal("tom", context.Response.Cookies["loginname"].Value);
-                Assert.Equal("tom", Json(Controller<UserController>().islogin())["loginname"]);
+                Assert.Equal("tom", (string)Json(Controller<UserController>().islogin())["loginname"]);
                 Controller<UserController>().quit();
-                Assert.Equal("100", Json(Controller<UserController>().islogin())["code"]);
+                Assert.Equal("100", (string)Json(Controller<UserController>().islogin())["code"]);
             }
             else
             {
@@ -89,23 +90,35 @@ namespace IxbeVex.Tests
         public void PasswordResetByEmailCodeChangesThePassword()
         {
             AddUser("U1", "tom", "tom123", "1");
-            context.Session["emailCode"] = "ABCDEF";
+            AddUser("U2", "lily", "lily123", "1");
             context.Session["verifyCode"] = "wxyz";
-            UserController controller = Post("email", "tom@example.com", "emailCode", "abcdef", "verifyCode", "WXYZ", "newpass", "new456", "reloginpass", "new456");
+            Controller<UserController>().ajaxSendEmail("1", "tom@example.com");
+            string code = ((string)context.Session["emailCode"]).ToLower();
+            //激活码只对发送到的邮箱有效
+            var wrong = (ViewResult)Post("email", "lily@example.com", "emailCode", code, "verifyCode", "WXYZ", "newpass", "new456", "reloginpass", "new456").PwdForm();
+            Assert.Equal("激活码错误！", ((Error)wrong.ViewBag.Error).emailCodeError);
 
-            Assert.IsType<PartialViewResult>(controller.PwdForm());
+            Assert.IsType<PartialViewResult>(Post("email", "tom@example.com").PwdForm());
             Assert.Equal("new456", Row<User>("select * from t_user where uid='U1'").loginpass);
+            Assert.Equal("lily123", Row<User>("select * from t_user where uid='U2'").loginpass);
         }
 
         [Fact]
         public void SaveUserInfoSavesTheAccount()
         {
             AddUser("U1", "tom", "tom123", "1");
+            context.Session["loginname"] = "tom";
             var user = new User { uid = "U1", loginname = "tom", name = "汤姆", phone = "138", address = "北京", email = "t@example.com" };
 
-            Assert.Equal("200", Json(Controller<UserController>().SaveUserInfo(user))["code"]);
+            Assert.Equal("200", (string)Json(Controller<UserController>().SaveUserInfo(user))["code"]);
             Assert.Equal("北京", Row<User>("select * from t_user where uid='U1'").address);
-            Assert.Equal("汤姆", Json(Controller<CartController>().findUserByloginname("tom"))["data"]["name"]);
+            Assert.Equal("汤姆", (string)Json(Controller<CartController>().findUserByloginname("tom"))["data"]["name"]);
+            user.loginname = "tom2"; //改了登录名仍是登录状态
+            Controller<UserController>().SaveUserInfo(user);
+            Assert.Equal("tom2", (string)Json(Controller<UserController>().islogin())["loginname"]);
+            context.Session["loginname"] = null; //登录过期后既不能保存也查不到
+            Assert.Equal("001", (string)Json(Controller<UserController>().SaveUserInfo(user))["code"]);
+            Assert.Equal("001", (string)Json(Controller<CartController>().findUserByloginname("tom2"))["code"]);
         }
     }
 }

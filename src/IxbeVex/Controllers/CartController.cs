@@ -41,7 +41,7 @@ namespace IxbeVex.Controllers
                         {
                             if(item.bid == cartitem.bid)
                             {
-                                int rs = cartitemBLL.updateQuantity(item.cartItemId,item.quantity + cartitem.quantity);
+                                int rs = cartitemBLL.updateQuantity(item.cartItemId,item.quantity + cartitem.quantity, Session["loginname"].ToString());
                                 return RedirectToAction("Cart");
                             }
                             
@@ -57,6 +57,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult queryCartItem(string loginname)
         {
+            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员自己的购物车
 
             CartitemResult cartitemResult = cartitemBLL.queryCountByloginname(loginname);
             if(loginname !=null || loginname != "")
@@ -68,7 +69,7 @@ namespace IxbeVex.Controllers
 
         public JsonResult updateQuantity(string cartItemId, int quantity)
         {
-            int rt = cartitemBLL.updateQuantity(cartItemId, quantity);
+            int rt = cartitemBLL.updateQuantity(cartItemId, quantity, Convert.ToString(Session["loginname"]));
             if (rt!=0)
             {
                 return Json(new { code = "200", msg = "修改成功" });
@@ -77,7 +78,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult deleteCartItems(string cartItemId)
         {
-            int rt =cartitemBLL.deleteCartItem(cartItemId);
+            int rt =cartitemBLL.deleteCartItem(cartItemId, Convert.ToString(Session["loginname"]));
             if(rt!=0)
             {
                 return Json(new { code = "200", msg = "删除成功" });
@@ -92,18 +93,18 @@ namespace IxbeVex.Controllers
                 string[] str = cartItemIds.Split(',');
                 for (int i = 0; i < str.Length; i++)
                 {
-                    cartitemBLL.deleteCartItem(str[i]);
+                    cartitemBLL.deleteCartItem(str[i], Convert.ToString(Session["loginname"]));
                 }
             }else
             {
-                int rt = cartitemBLL.deleteCartItem(cartItemIds);
+                int rt = cartitemBLL.deleteCartItem(cartItemIds, Convert.ToString(Session["loginname"]));
             }
             return RedirectToAction("Cart");
         }
 
         public ActionResult loadCartItems(string cartItemIds, string total)
         {
-            List<cartItemBook> books = cartitemBLL.loadBooks(cartItemIds);
+            List<cartItemBook> books = cartitemBLL.loadBooks(cartItemIds, Convert.ToString(Session["loginname"]));
             if (books != null)
             {
                 ViewBag.cartItemIds = cartItemIds;
@@ -114,6 +115,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult findUserByloginname(string loginname)
         {
+            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员本人的信息
             if(loginname!="")
             {
                 User user = UserBLL.findUidByLoginname(loginname);

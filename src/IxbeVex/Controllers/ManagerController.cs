@@ -15,6 +15,15 @@ namespace IxbeVex.Controllers
         ManagerBLL managerBLL = new ManagerBLL();
         MethodUtils methodUtils = new MethodUtils();
 
+        //管理员未登录时，后台的每个操作都转到管理员登录页
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["adminname"] == null)
+            {
+                filterContext.Result = RedirectToAction("Login", "Admin");
+            }
+        }
+
         public ActionResult Index()
         {
             return View();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using PetaPoco;
@@ -27,6 +28,7 @@ namespace IxbeVex.Controllers
             resultOrder resultOrder = new resultOrder();
             page.CurrentPage = pageItem;
             page.ItemsPerPage = limit;
+            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员自己的订单
             string uid = "";
             if (loginname != null)
             {
@@ -47,7 +49,7 @@ namespace IxbeVex.Controllers
         public JsonResult loadOrderitemList(string oid)
         {
             List<Orderitem> orderitems = orderBLL.loadOrderitemList(oid);
-            if(orderitems != null)
+            if(orderitems != null && isOwner(orderBLL.loadOrder(oid)))
             {
                 return Json(new { code = "200",data=orderitems, msg = "查询成功" });
             }
@@ -61,6 +63,7 @@ namespace IxbeVex.Controllers
             Order order = new Order();
             Orderitem orderitem = new Orderitem();
             int res = 0, res2 = 0;
+            loginname = Convert.ToString(Session["loginname"]); //以已登录的会员下单
             if(loginname != null && loginname != ""&& total != null && cartItemIds != null && name!=null && phone != null && address != null)
             {
                 string uid= "";
@@ -70,22 +73,25 @@ namespace IxbeVex.Controllers
                 {
                     uid = user.uid;
                 }
+                //获取选中的购物车条目（只取本人购物车中的）
+                List<cartItemBook> items = cartitemBLL.loadBooks(cartItemIds, loginname);
                 //构建订单相关信息
                 order.oid = util.CreateRandomCode(32).ToUpper();
                 order.ordertime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                order.total = decimal.Parse(total);
+                order.total = items == null ? 0 : items.Sum(cb => cb.subtotal); //金额按条目小计计算
                 order.status = "1";
                 order.address = address;
                 order.uid = uid;
                 order.phone = phone;
                 order.name = name;
-                //添加订单
-                res = orderBLL.addOrder(order);
-                //获取选中的购物车条目
-                if(cartItemIds != null)
+                //添加订单（会员不存在或没有可下单的条目时不添加）
+                if (uid != "" && items != null && items.Count != 0)
                 {
-                    List<cartItemBook> items = cartitemBLL.loadBooks(cartItemIds);
-
+                    res = orderBLL.addOrder(order);
+                }
+                //订单添加成功后才添加订单条目
+                if(res != 0)
+                {
                     foreach (var cb in items)
                     {
                         //构建订单条目相关信息
@@ -102,14 +108,22 @@ namespace IxbeVex.Controllers
                         if(res2 != 0)
                         {
                             //订单条目添加之后，需要删除购物车条目
-                            int rt = cartitemBLL.deleteCartItem(cb.cartItemId);
+                            int rt = cartitemBLL.deleteCartItem(cb.cartItemId, loginname);
+                        }
+                        else
+                        {
+                            res = 0;
                         }
                     }
 
                 }
                 
             }
-            return Json(new { code = "200", data=order, msg = "操作成功" });
+            if (res != 0)
+            {
+                return Json(new { code = "200", data=order, msg = "操作成功" });
+            }
+            return Json(new { code = "001", msg = "操作失败，系统繁忙！" });
         }
         //下单成功页面
         public ActionResult OrdersuccMsg(Order order)
@@ -122,13 +136,18 @@ namespace IxbeVex.Controllers
         {
             List<Orderitem> itemInfo = orderBLL.loadOrderitemList(oid);
             Order orderInfo = orderBLL.loadOrder(oid);
+            if (!isOwner(orderInfo))
+            {
+                return RedirectToAction("myOrder");
+            }
             ViewBag.OrderitemInfo = itemInfo;
             ViewBag.OrderInfo = orderInfo;
             return View();
         }
         public JsonResult updateStatus(string oid,int status)
         {
-            if (oid != null&&oid!=""&&status!= 0)
+            //管理员，或订单所属的会员
+            if (oid != null&&oid!=""&&status!= 0 && (Session["adminname"] != null || isOwner(orderBLL.loadOrder(oid))))
             {
                 int rt = orderBLL.updateStatus(oid, status);
                 if(rt!=0)
@@ -137,6 +156,13 @@ namespace IxbeVex.Controllers
                 }
             }
             return Json(new { code = "001", msg = "操作失败，系统繁忙！" });
+        }
+
+        //订单是否属于已登录的会员
+        private bool isOwner(Order order)
+        {
+            User user = UserBLL.findUidByLoginname(Convert.ToString(Session["loginname"]));
+            return order != null && user != null && order.uid == user.uid;
         }
     }
 }

@@ -67,7 +67,7 @@ namespace IxbeVex.Controllers
             //用表单数据封装为一个User对象
             User formUser = new User
             {
-                loginname = loginname,
+                loginname = loginname ?? "", //没有用户名按空用户名校验
                 loginpass = loginpass,
                 reloginpass = reloginpass,
                 email = email,
@@ -165,6 +165,7 @@ namespace IxbeVex.Controllers
                 //生成一个随机码，把这个验证码放到Session中，方便后台核对
                 string c = methodUtil.CreateRandomCode(6);
                 Session["emailCode"] = c;
+                Session["codeEmail"] = email; //激活码只对发送到的邮箱有效
                 boo = methodUtil.Sends(email, c.ToUpper());
             }
 
@@ -193,7 +194,7 @@ namespace IxbeVex.Controllers
             //获取表单中的数据
             string loginname = formUser.loginname;
 
-            if (!String.IsNullOrEmpty(loginname))
+            if (loginname != null) //找回密码时没有用户名
             {
                 if (String.IsNullOrEmpty(loginname.Trim()))
                 {
@@ -261,7 +262,7 @@ namespace IxbeVex.Controllers
             {
                 error.emailCodeError = "激活码不能为空！";
             }
-            else if (!eCode2.ToUpper().Equals(eCode.ToUpper()))
+            else if (!eCode2.ToUpper().Equals(eCode.ToUpper()) || email != (string)Session["codeEmail"])
             {
                 error.emailCodeError = "激活码错误！";
             }
@@ -443,9 +444,12 @@ namespace IxbeVex.Controllers
 
         public JsonResult SaveUserInfo(User user)
         {
+            User loginUser = UserBLL.findUidByLoginname(Convert.ToString(Session["loginname"]));
+            user.uid = loginUser == null ? "" : loginUser.uid; //只能修改已登录会员本人的信息
             int size = userBLL.updateUserInfo(user);
             if (size != 0)
             {
+                Session["loginname"] = user.loginname; //登录名可能已修改
                 return Json(new { code = "200", text = "保存用户信息成功！" });
             }
             else

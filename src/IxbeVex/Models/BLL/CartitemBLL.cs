@@ -27,21 +27,21 @@ namespace IxbeVex.Models.BLL
         }
 
 
-        public int updateQuantity(string cartItemId, int quantity)
+        public int updateQuantity(string cartItemId, int quantity, string loginname)
         {
-            return cartitemDAL.updateQuantity(cartItemId,quantity);
+            return cartitemDAL.updateQuantity(cartItemId,quantity,loginname);
         }
 
 
-        public int deleteCartItem(string cartItemId)
+        public int deleteCartItem(string cartItemId, string loginname)
         {
-            return cartitemDAL.deleteCartItem(cartItemId);
+            return cartitemDAL.deleteCartItem(cartItemId, loginname);
         }
 
 
-        public List<cartItemBook> loadBooks(string cartItemIds)
+        public List<cartItemBook> loadBooks(string cartItemIds, string loginname)
         {
-            return cartitemDAL.loadCartItems(cartItemIds);
+            return cartitemDAL.loadCartItems(cartItemIds, loginname);
         }
     }
 }

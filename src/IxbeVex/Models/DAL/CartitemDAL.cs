@@ -84,15 +84,16 @@ namespace IxbeVex.Models.DAL
         }
 
 
-        public int updateQuantity(string cartItemId, int quantity)
+        //只改、删该登录名会员自己的条目
+        public int updateQuantity(string cartItemId, int quantity, string loginname)
         {
-            return execute("update t_cartitem set quantity=@0 where cartItemId=@1", quantity, cartItemId);
+            return execute("update t_cartitem set quantity=@0 where cartItemId=@1 and uid=(select uid from t_user where loginname=@2)", quantity, cartItemId, loginname);
         }
 
 
-        public int deleteCartItem(string cartItemId)
+        public int deleteCartItem(string cartItemId, string loginname)
         {
-            return execute("delete from t_cartitem where cartItemId=@0", cartItemId);
+            return execute("delete from t_cartitem where cartItemId=@0 and uid=(select uid from t_user where loginname=@1)", cartItemId, loginname);
         }
 
 
@@ -115,17 +116,17 @@ namespace IxbeVex.Models.DAL
 
 
         /// <summary>
-        /// 按逗号分隔的条目ID加载条目及其图书
+        /// 按逗号分隔的条目ID加载该登录名会员的条目及其图书
         /// </summary>
-        public List<cartItemBook> loadCartItems(string cartItemIds)
+        public List<cartItemBook> loadCartItems(string cartItemIds, string loginname)
         {
             List<cartItemBook> books = null;
-            string sql = ItemBookSql + "where find_in_set(c.cartItemId,@0)";
+            string sql = ItemBookSql + "join t_user u on c.uid=u.uid where find_in_set(c.cartItemId,@0) and u.loginname=@1";
             try
             {
                 using (PetaPoco.Database db = new PetaPoco.Database(Config))
                 {
-                    books = db.Fetch<cartItemBook>(sql, cartItemIds);
+                    books = db.Fetch<cartItemBook>(sql, cartItemIds, loginname);
                 }
             }
             catch (Exception)
