@@ -57,7 +57,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult queryCartItem(string loginname)
         {
-            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员自己的购物车
+            loginname = (string)Session["loginname"]; //只查询已登录会员自己的购物车
 
             CartitemResult cartitemResult = cartitemBLL.queryCountByloginname(loginname);
             if(loginname !=null || loginname != "")
@@ -69,7 +69,7 @@ namespace IxbeVex.Controllers
 
         public JsonResult updateQuantity(string cartItemId, int quantity)
         {
-            int rt = cartitemBLL.updateQuantity(cartItemId, quantity, Convert.ToString(Session["loginname"]));
+            int rt = cartitemBLL.updateQuantity(cartItemId, quantity, (string)Session["loginname"]);
             if (rt!=0)
             {
                 return Json(new { code = "200", msg = "修改成功" });
@@ -78,7 +78,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult deleteCartItems(string cartItemId)
         {
-            int rt =cartitemBLL.deleteCartItem(cartItemId, Convert.ToString(Session["loginname"]));
+            int rt =cartitemBLL.deleteCartItem(cartItemId, (string)Session["loginname"]);
             if(rt!=0)
             {
                 return Json(new { code = "200", msg = "删除成功" });
@@ -93,18 +93,18 @@ namespace IxbeVex.Controllers
                 string[] str = cartItemIds.Split(',');
                 for (int i = 0; i < str.Length; i++)
                 {
-                    cartitemBLL.deleteCartItem(str[i], Convert.ToString(Session["loginname"]));
+                    cartitemBLL.deleteCartItem(str[i], (string)Session["loginname"]);
                 }
             }else
             {
-                int rt = cartitemBLL.deleteCartItem(cartItemIds, Convert.ToString(Session["loginname"]));
+                int rt = cartitemBLL.deleteCartItem(cartItemIds, (string)Session["loginname"]);
             }
             return RedirectToAction("Cart");
         }
 
         public ActionResult loadCartItems(string cartItemIds, string total)
         {
-            List<cartItemBook> books = cartitemBLL.loadBooks(cartItemIds, Convert.ToString(Session["loginname"]));
+            List<cartItemBook> books = cartitemBLL.loadBooks(cartItemIds, (string)Session["loginname"]);
             if (books != null)
             {
                 ViewBag.cartItemIds = cartItemIds;
@@ -115,7 +115,7 @@ namespace IxbeVex.Controllers
         }
         public JsonResult findUserByloginname(string loginname)
         {
-            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员本人的信息
+            loginname = (string)Session["loginname"]; //只查询已登录会员本人的信息
             if(loginname!="")
             {
                 User user = UserBLL.findUidByLoginname(loginname);

@@ -28,7 +28,7 @@ namespace IxbeVex.Controllers
             resultOrder resultOrder = new resultOrder();
             page.CurrentPage = pageItem;
             page.ItemsPerPage = limit;
-            loginname = Convert.ToString(Session["loginname"]); //只查询已登录会员自己的订单
+            loginname = (string)Session["loginname"]; //只查询已登录会员自己的订单
             string uid = "";
             if (loginname != null)
             {
@@ -63,7 +63,7 @@ namespace IxbeVex.Controllers
             Order order = new Order();
             Orderitem orderitem = new Orderitem();
             int res = 0, res2 = 0;
-            loginname = Convert.ToString(Session["loginname"]); //以已登录的会员下单
+            loginname = (string)Session["loginname"]; //以已登录的会员下单
             if(loginname != null && loginname != ""&& total != null && cartItemIds != null && name!=null && phone != null && address != null)
             {
                 string uid= "";
@@ -161,7 +161,7 @@ namespace IxbeVex.Controllers
         //订单是否属于已登录的会员
         private bool isOwner(Order order)
         {
-            User user = UserBLL.findUidByLoginname(Convert.ToString(Session["loginname"]));
+            User user = UserBLL.findUidByLoginname((string)Session["loginname"]);
             return order != null && user != null && order.uid == user.uid;
         }
     }

@@ -444,7 +444,7 @@ namespace IxbeVex.Controllers
 
         public JsonResult SaveUserInfo(User user)
         {
-            User loginUser = UserBLL.findUidByLoginname(Convert.ToString(Session["loginname"]));
+            User loginUser = UserBLL.findUidByLoginname((string)Session["loginname"]);
             user.uid = loginUser == null ? "" : loginUser.uid; //只能修改已登录会员本人的信息
             int size = userBLL.updateUserInfo(user);
             if (size != 0)
