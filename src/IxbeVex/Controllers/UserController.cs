@@ -40,9 +40,6 @@ namespace IxbeVex.Controllers
 
         /// <summary>
         ///注册表单提交  
-        ///3.7  完成检验UI
-        ///3.8  校验表单输入是否正确   
-        ///3.9  注册  
         /// </summary>
         /// <returns></returns>
         public ActionResult registForm()
@@ -177,9 +174,6 @@ namespace IxbeVex.Controllers
         /// 校验表单 
         /// 以弹窗的方式返回验证信息  
         /// AjaxJson 方式。
-        /// 
-        /// 3.7 完成校验UI第二种
-        /// 3.8 校验表单输入是否正确
         /// </summary>
         /// <param name="formUser"></param>
         /// <param name="eCode"></param>
