@@ -41,13 +41,13 @@ namespace IxbeVex.Controllers
                         {
                             if(item.bid == cartitem.bid)
                             {
-                                int rs = cartitemBLL.updateQuantity(item.cartItemId,item.quantity + cartitem.quantity, Session["loginname"].ToString());
+                                cartitemBLL.updateQuantity(item.cartItemId,item.quantity + cartitem.quantity, Session["loginname"].ToString());
                                 return RedirectToAction("Cart");
                             }
                             
                         }
                     }
-                    int rt = cartitemBLL.addCartitem(cartitem);
+                    cartitemBLL.addCartitem(cartitem);
                 }
 
                 return RedirectToAction("Cart");
@@ -97,7 +97,7 @@ namespace IxbeVex.Controllers
                 }
             }else
             {
-                int rt = cartitemBLL.deleteCartItem(cartItemIds, (string)Session["loginname"]);
+                cartitemBLL.deleteCartItem(cartItemIds, (string)Session["loginname"]);
             }
             return RedirectToAction("Cart");
         }

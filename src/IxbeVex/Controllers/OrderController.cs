@@ -108,7 +108,7 @@ namespace IxbeVex.Controllers
                         if(res2 != 0)
                         {
                             //订单条目添加之后，需要删除购物车条目
-                            int rt = cartitemBLL.deleteCartItem(cb.cartItemId, loginname);
+                            cartitemBLL.deleteCartItem(cb.cartItemId, loginname);
                         }
                         else
                         {

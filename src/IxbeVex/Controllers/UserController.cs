@@ -131,7 +131,7 @@ namespace IxbeVex.Controllers
                 boo = userBLL.validateEmail(email);
             }
 
-            return Json(new { result = userBLL.validateEmail(email) });
+            return Json(new { result = boo });
         }
         public ActionResult ajaxValidateVerifyCode(string verifyCode)
         {
@@ -285,9 +285,8 @@ namespace IxbeVex.Controllers
                 loginname = loginname,
                 loginpass = loginpass
             };
-            Error error = new Error();
             //userBLL 进行登录验证
-            error = validateLogin(formUser);
+            Error error = validateLogin(formUser);
 
             //如果校验失败
             if (error.loginError != null)
@@ -321,7 +320,7 @@ namespace IxbeVex.Controllers
                 {
                     Session["loginname"] = user.loginname;
                     HttpCookie cookie = new HttpCookie("loginname", user.loginname);
-                    cookie.Expires = System.DateTime.Now.AddDays(10);
+                    cookie.Expires = DateTime.Now.AddDays(10);
                     Response.Cookies.Add(cookie);
                     error.loginError = null;
                     return error;
