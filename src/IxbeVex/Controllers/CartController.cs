@@ -59,7 +59,7 @@ namespace IxbeVex.Controllers
         {
             loginname = (string)Session["loginname"]; //只查询已登录会员自己的购物车
 
-            CartitemResult cartitemResult = cartitemBLL.queryCountByloginname(loginname);
+            CartitemResult cartitemResult = cartitemBLL.queryCartItemByloginname(loginname);
             if(loginname !=null || loginname != "")
             {
                 Session["loginname"] = loginname;

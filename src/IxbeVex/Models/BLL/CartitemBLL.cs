@@ -9,9 +9,9 @@ namespace IxbeVex.Models.BLL
         private CartitemDAL cartitemDAL = new CartitemDAL();
 
 
-        public CartitemResult queryCountByloginname(string loginname)
+        public CartitemResult queryCartItemByloginname(string loginname)
         {
-            return cartitemDAL.queryCountByloginname(loginname);
+            return cartitemDAL.queryCartItemByloginname(loginname);
         }
 
 

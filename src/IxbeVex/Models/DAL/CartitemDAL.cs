@@ -20,7 +20,7 @@ namespace IxbeVex.Models.DAL
         /// <summary>
         /// 查询某用户购物车中的条目
         /// </summary>
-        public CartitemResult queryCountByloginname(string loginname)
+        public CartitemResult queryCartItemByloginname(string loginname)
         {
             CartitemResult result = new CartitemResult();
             string sql = ItemBookSql + "join t_user u on c.uid=u.uid where u.loginname=@0";
