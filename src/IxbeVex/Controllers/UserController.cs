@@ -45,8 +45,8 @@ namespace IxbeVex.Controllers
         public ActionResult registForm()
         {
             //后台Session中激活码
-            string emailCode = Session["emailCode"] == null ? "" : Session["emailCode"].ToString().ToUpper();
-            if (String.IsNullOrEmpty(emailCode))
+            string serverEmailCode = Session["emailCode"] == null ? "" : Session["emailCode"].ToString().ToUpper();
+            if (String.IsNullOrEmpty(serverEmailCode))
             {
                 return Content("<script language='javascript' type='text/javascript'>"
                     + "alert('请点击获取激活码按钮！');history.go(1);location.href = '/User/Regist'; </script>");
@@ -57,7 +57,7 @@ namespace IxbeVex.Controllers
             string loginpass = Request["loginpass"];
             string reloginpass = Request["reloginpass"];
             string email = Request["email"];
-            string emailCode2 = Request["emailCode"]; //用户输入的激活码
+            string emailCode = Request["emailCode"]; //用户输入的激活码
             string verifyCode = Request["verifyCode"];
             string serverVerifyCode = Session["verifyCode"].ToString(); //后台Session中验证码
 
@@ -68,12 +68,12 @@ namespace IxbeVex.Controllers
                 loginpass = loginpass,
                 reloginpass = reloginpass,
                 email = email,
-                emailCode = emailCode2,
+                emailCode = emailCode,
                 verifyCode = verifyCode
             };
 
             //校验表单数据是否有错误
-            Error error = validateRegist(formUser, emailCode, serverVerifyCode);
+            Error error = validateRegist(formUser, serverEmailCode, serverVerifyCode);
 
             //如果校验失败
             if (error.loginnameError != null || error.loginpassError != null ||
@@ -97,7 +97,7 @@ namespace IxbeVex.Controllers
                 loginpass = loginpass,
                 email = email,
                 status = "1", //手机验证取消操作 暂设为1 
-                activationCode = emailCode
+                activationCode = serverEmailCode
             };
             //传入参数
             if (userBLL.insertUser(user))
@@ -250,13 +250,13 @@ namespace IxbeVex.Controllers
             }
 
             //邮箱验证码校验
-            string eCode2 = formUser.emailCode;
+            string emailCode = formUser.emailCode;
 
-            if (String.IsNullOrEmpty(eCode2.Trim()))
+            if (String.IsNullOrEmpty(emailCode.Trim()))
             {
                 error.emailCodeError = "激活码不能为空！";
             }
-            else if (!eCode2.ToUpper().Equals(eCode.ToUpper()) || email != (string)Session["codeEmail"])
+            else if (!emailCode.ToUpper().Equals(eCode.ToUpper()) || email != (string)Session["codeEmail"])
             {
                 error.emailCodeError = "激活码错误！";
             }
@@ -305,14 +305,14 @@ namespace IxbeVex.Controllers
         private Error validateLogin(User user)
         {
             Error error = new Error();
-            User user2 = userBLL.login(user);
-            if (user2 == null)
+            User loginUser = userBLL.login(user);
+            if (loginUser == null)
             {
                 error.loginError = "用户名或密码错误！";
             }
             else
             {
-                if (user2.status == "0")
+                if (loginUser.status == "0")
                 {
                     error.loginError = "账户还没有激活！";
                 }
@@ -358,7 +358,7 @@ namespace IxbeVex.Controllers
                    + "alert('请点击获取激活码按钮！');history.go(1);location.href = '/User/Regist'; </script>");
             }
             //后台Session中激活码
-            string emailCode2 = Session["emailCode"].ToString().ToUpper();
+            string serverEmailCode = Session["emailCode"].ToString().ToUpper();
             string serverVerifyCode = Session["verifyCode"].ToString(); //后台Session中验证码
             //用表单数据封装为一个User对象
             User formUser = new User
@@ -371,7 +371,7 @@ namespace IxbeVex.Controllers
             };
 
             //校验表单数据是否有错误
-            Error error = validateRegist(formUser, emailCode2, serverVerifyCode);
+            Error error = validateRegist(formUser, serverEmailCode, serverVerifyCode);
 
             //如果校验失败
             if (error.loginnameError != null || error.loginpassError != null ||

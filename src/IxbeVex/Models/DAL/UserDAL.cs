@@ -84,8 +84,8 @@ namespace IxbeVex.Models.DAL
             { 
             using (PetaPoco.Database db = new PetaPoco.Database(Config))
             {
-                int flag2 = db.Execute(sql, user.uid, user.loginname, user.loginpass, user.email, user.status, user.activationCode, user.name, user.phone, user.address);
-                if (flag2 != 0)
+                int add = db.Execute(sql, user.uid, user.loginname, user.loginpass, user.email, user.status, user.activationCode, user.name, user.phone, user.address);
+                if (add != 0)
                 {
                     flag = true;
                 }
@@ -132,8 +132,8 @@ namespace IxbeVex.Models.DAL
             { 
             using (PetaPoco.Database db = new PetaPoco.Database(Config))
             {
-                int flag3=db.Execute(sql, loginpass, email);
-                if (flag3 != 0)
+                int update=db.Execute(sql, loginpass, email);
+                if (update != 0)
                 {
                     flag = true;
                 }
@@ -176,10 +176,10 @@ namespace IxbeVex.Models.DAL
             { 
                 using(PetaPoco.Database db=new PetaPoco.Database(Config))
                 {
-                   User users = db.Fetch<User>(sql, loginname).FirstOrDefault();
-                    if(users!=null)
+                   User found = db.Fetch<User>(sql, loginname).FirstOrDefault();
+                    if(found!=null)
                     {
-                        user = users;
+                        user = found;
                     }
                     else
                     {
