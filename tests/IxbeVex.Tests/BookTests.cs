@@ -57,7 +57,7 @@ namespace IxbeVex.Tests
         public void BookDetailFindsTheBookOrFails()
         {
             JObject found = Json(Controller<BookController>().getBookDetail("B4"));
-            Assert.Equal("200", found["code"]);
+            Assert.Equal("200", (string)found["code"]);
             Assert.Equal(45m, (decimal)found["data"]["currPrice"]);
             Assert.Equal("001", (string)Json(Controller<BookController>().getBookDetail("nope"))["code"]);
         }

@@ -13,7 +13,7 @@ namespace IxbeVex.Tests
             CategoryController controller = Controller<CategoryController>();
 
             var first = Json(controller.CategoryFirst());
-            Assert.Equal("200", first["code"]);
+            Assert.Equal("200", (string)first["code"]);
             Assert.Equal(new[] { "F1", "F2" }, first["data"].Select(c => (string)c["cid"]));
 
             var second = Json(controller.CategorySecond("F1"))["data"];
